@@ -1,0 +1,18 @@
+using PelnoNor.Devices.Interaction;
+using PelnoNor.Localization;
+using WPFLocalizeExtension.Extensions;
+
+namespace PelnoNor.WPF.devices.NorviNix.interaction.triggers {
+	/// <summary>
+	/// Trigger fired when the bottom-left and bottom-right buttons are pressed together.
+	/// </summary>
+	public class NorviNixBottomLeftBottomRightTrigger : ITrigger {
+		/// <summary>
+		/// Fixed identifier; it must stay distinct from every other trigger identifier.
+		/// </summary>
+		public string UniqueString => "CLC0O7BQ400071C051HKJLRHX";
+
+		public LocalizableString Name { get; } =
+			new LocalizableString(new LocExtension("NorviNix:devices.NorviNix.localization.NorviNixLoc:Triggers.Combined.BottomLeftBottomRightName"));
+	}
+}

@@ -1,0 +1,38 @@
+using PelnoNor.Localization;
+using PelnoNor.Providers;
+using PelnoNor.Providers.Actions;
+using WPFLocalizeExtension.Extensions;
+
+namespace PelnoNor.WPF.providers.TeamsProvider.actions
+{
+    /// <summary>
+    /// Creates clear-presence actions for one provider; UniqueString is the type identifier stored
+    /// with saved actions.
+    /// </summary>
+    public class ClearPresenceActionFactory : ActionFactory
+    {
+        private readonly TeamsProvider _provider;
+
+        public override string UniqueString => "CLY8BDOJO0000GS89PLHKABWM";
+        public override LocalizableString Name { get; } = new LocalizableString(new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + nameof(localization.TeamsProviderLoc.ClearPresenceAction_Name)));
+        public override LocalizableString Description { get; } = new LocalizableString(new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + nameof(localization.TeamsProviderLoc.ClearPresenceAction_Description)));
+
+        public ClearPresenceActionFactory(TeamsProvider deviceProvider)
+        {
+            _provider = deviceProvider;
+        }
+
+        public override IAction CreateNew()
+        {
+            return new ClearPresenceAction(this, _provider);
+        }
+
+        public override IAction CreateFromSettings(string settings)
+        {
+            // Unlike the change-presence factory, null settings are allowed here, since this
+            // action stores null.
+            var newAction = new ClearPresenceAction(this, _provider);
+            return !newAction.LoadSettings(settings) ? null : newAction;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+namespace PelnoNor.WPF.providers.YoutubeProvider.actions
+{
+    using System.Windows.Controls;
+    using System.Windows.Input;
+
+    using Devices;
+
+    using Localization;
+
+    using Providers;
+    using Providers.Actions;
+    using Providers.UI;
+
+    using utils;
+
+    /// <summary>
+    /// Sends a fixed Shift+N shortcut to whichever window has focus, so it only reaches the video
+    /// player when the player page is focused. It keeps no settings of its own.
+    /// </summary>
+    public class NextVideoAction : Action
+    {
+        private readonly NextVideoActionFactory _factory;
+        private readonly YoutubeProvider _provider;
+
+        /// <summary>
+        /// Accepts any settings string, including null, because this action has nothing to restore.
+        /// </summary>
+        public bool LoadSettings(string settings)
+        {
+            return true;
+        }
+
+        #region Implementation of IAction
+
+        public override bool Execute(IDevice device)
+        {
+            // The key comes first and the modifier second, which is the argument order
+            // KeyHandler.SendKey is called with throughout these actions.
+            KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(Key.N), KeyInterop.VirtualKeyFromKey(Key.LeftShift));
+            return true;
+        }
+
+        public override bool ExecuteUnsaved(IDevice device)
+        {
+            // There are no unsaved edits for this action, so it behaves the same as a saved run.
+            Execute(device);
+            return true;
+        }
+
+        public override string GetSettings()
+        {
+            // Null means there is nothing to persist, and LoadSettings accepts that null back.
+            return null;
+        }
+
+        public override LocalizableString Description { get; }
+
+        public override IActionFactory Factory => _factory;
+
+        public override bool HasSmallDisplay => false;
+
+        public override LocalizableString Name { get; }
+
+        public override ProviderIcon ProviderIcon { get; }
+
+        public override IProvider Provider => _provider;
+
+        public override UserControl Settings => null;
+
+        public override void RestoreSaved()
+        {
+        }
+
+        public override void SaveSettings()
+        {
+        }
+
+        #endregion
+
+        public NextVideoAction(NextVideoActionFactory factory, YoutubeProvider provider)
+        {
+            _factory = factory;
+            _provider = provider;
+            Name = _factory.Name;
+            Description = _factory.Description;
+            // Each action gets its own icon copy rather than sharing the provider's, and is left
+            // null if the provider has no icon.
+            ProviderIcon = provider.Icon?.Copy();
+        }
+    }
+}
