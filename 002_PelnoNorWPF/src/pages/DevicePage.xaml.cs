@@ -149,7 +149,8 @@ namespace PelnoNor.WPF.pages
             var popup = new SaveRecipePopup(Device)
             {
                 PlacementTarget = Application.Current.MainWindow,
-                Placement = PlacementMode.Center
+                Placement = PlacementMode.Center,
+                IsOpen = true
             };
         }
 

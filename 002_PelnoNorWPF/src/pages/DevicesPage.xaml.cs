@@ -3,7 +3,6 @@ using PelnoNor.Devices.UI;
 using PelnoNor.Localization;
 using PelnoNor.Providers;
 using PelnoNor.Providers.UI;
-using PelnoNor.Recipes.Util;
 using PelnoNor.WPF.controls;
 
 namespace PelnoNor.WPF.pages {

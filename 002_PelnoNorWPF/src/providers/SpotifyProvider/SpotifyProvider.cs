@@ -33,11 +33,11 @@ namespace PelnoNor.WPF.providers.SpotifyProvider
         /// compile time.
         /// </summary>
         public override Localization.LocalizableString Name { get; } = new LocalizableString(
-            new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(SpotifyProvider) + ".localization." + nameof(localization.SpotifyProviderLoc) + ":" + nameof(localization.SpotifyProviderLoc.Name)));
+            new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(SpotifyProvider) + ".localization." + nameof(localization.SpotifyProviderLoc) + ":" + nameof(localization.SpotifyProviderLoc.Name)));
         public override Localization.LocalizableString Description { get; } = new LocalizableString(
-            new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(SpotifyProvider) + ".localization." + nameof(localization.SpotifyProviderLoc) + ":" + nameof(localization.SpotifyProviderLoc.LongDescription)));
+            new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(SpotifyProvider) + ".localization." + nameof(localization.SpotifyProviderLoc) + ":" + nameof(localization.SpotifyProviderLoc.LongDescription)));
         public override LocalizableString ShortDescription { get; } = new LocalizableString(
-            new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(SpotifyProvider) + ".localization." + nameof(localization.SpotifyProviderLoc) + ":" + nameof(localization.SpotifyProviderLoc.ShortDescription)));
+            new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(SpotifyProvider) + ".localization." + nameof(localization.SpotifyProviderLoc) + ":" + nameof(localization.SpotifyProviderLoc.ShortDescription)));
         public override ProviderIcon Icon { get; } = new SpotifyProviderIcon();
 
         public SpotifyProvider()

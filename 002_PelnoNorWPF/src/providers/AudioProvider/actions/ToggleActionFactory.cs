@@ -11,13 +11,21 @@ namespace PelnoNor.WPF.providers.AudioProvider.actions
     {
         private readonly AudioProvider _provider;
 
-        public override string UniqueString => "CLWTM9NUA0001W889CKQBYTTN";
+        /// <summary>
+        /// This identifier is how saved settings find their factory again, so changing it leaves
+        /// previously stored toggle actions without a factory.
+        /// </summary>
+        public override string UniqueString => "CLWTWGRSI0003W8894FKS7ZBO";
 
-        public override LocalizableString Name { get; } = new LocalizableString(
-            new LocExtension("NorviNix:providers.AudioProvider.localization.AudioProviderLoc:ToggleActionName"));
+        public override LocalizableString Name { get; } =
+            new LocalizableString(
+                new LocExtension(
+                    "NorviNix:providers.AudioProvider.localization.AudioProviderLoc:ToggleActionName"));
 
-        public override LocalizableString Description { get; } = new LocalizableString(
-            new LocExtension("NorviNix:providers.AudioProvider.localization.AudioProviderLoc:ToggleActionDescription"));
+        public override LocalizableString Description { get; } =
+            new LocalizableString(
+                new LocExtension(
+                    "NorviNix:providers.AudioProvider.localization.AudioProviderLoc:ToggleActionDescription"));
 
         public ToggleActionFactory(AudioProvider deviceProvider)
         {
@@ -30,14 +38,23 @@ namespace PelnoNor.WPF.providers.AudioProvider.actions
         }
 
         /// <summary>
-        /// Returns null for null settings or settings that fail to deserialize.
+        /// Returns null both for missing settings and for settings the action rejects, so callers
+        /// get no half-loaded action.
         /// </summary>
         public override IAction CreateFromSettings(string settings)
         {
-            if (settings == null) return null;
+            if (settings == null)
+            {
+                return null;
+            }
 
-            var newAction = new ToggleAction(this, _provider);
-            return newAction.LoadSettings(settings) ? newAction : null;
+            var action = new ToggleAction(this, _provider);
+            if (!action.LoadSettings(settings))
+            {
+                return null;
+            }
+
+            return action;
         }
     }
 }

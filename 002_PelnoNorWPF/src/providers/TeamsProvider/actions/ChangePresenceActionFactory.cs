@@ -18,8 +18,8 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
         /// Builds the key as "assembly:resource dictionary:key" from nameof parts, so renaming a
         /// resource entry breaks the build rather than the lookup.
         /// </summary>
-        public override LocalizableString Name { get; } = new LocalizableString(new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + nameof(localization.TeamsProviderLoc.ChangePresenceAction_Name)));
-        public override LocalizableString Description { get; } = new LocalizableString(new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + nameof(localization.TeamsProviderLoc.ChangePresenceAction_Description)));
+        public override LocalizableString Name { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ChangePresenceAction.Name"));
+        public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ChangePresenceAction.Description"));
 
         public ChangePresenceActionFactory(TeamsProvider deviceProvider)
         {

@@ -14,8 +14,8 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
         private readonly TeamsProvider _provider;
 
         public override string UniqueString => "CLY8BDOJO0000GS89PLHKABWM";
-        public override LocalizableString Name { get; } = new LocalizableString(new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + nameof(localization.TeamsProviderLoc.ClearPresenceAction_Name)));
-        public override LocalizableString Description { get; } = new LocalizableString(new LocExtension(nameof(NorviNix) + ":" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + nameof(localization.TeamsProviderLoc.ClearPresenceAction_Description)));
+        public override LocalizableString Name { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ClearPresenceAction.Name"));
+        public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ClearPresenceAction.Description"));
 
         public ClearPresenceActionFactory(TeamsProvider deviceProvider)
         {

@@ -11,7 +11,7 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
     using Providers.Actions;
     using Providers.UI;
 
-    using utils;
+    using SpotifyProvider.utils;
 
     /// <summary>
     /// Sends a fixed Shift+N shortcut to whichever window has focus, so it only reaches the video

@@ -12,7 +12,7 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
     using Providers.Actions;
     using Providers.UI;
 
-    using utils;
+    using SpotifyProvider.utils;
 
     /// <summary>
     /// Sends Alt+Left and then Alt+Right to the focused window, and keeps no settings.

@@ -11,7 +11,7 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
     using Providers.Actions;
     using Providers.UI;
 
-    using utils;
+    using SpotifyProvider.utils;
 
     /// <summary>
     /// Sends the single key K with no modifier to the focused window, and keeps no settings.

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml;
 using System.Xml.Serialization;
-using NorviNix.lib.WindowsTheme;
 using PelnoNor.WPF.providers.AudioProvider.utils;
 
 namespace PelnoNor.WPF.providers.AudioProvider.ui.settings;

@@ -1,10 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
-using NorviNix.lib.WindowsTheme;
 using PelnoNor.Localization;
 using PelnoNor.WPF.controls;
-using PelnoNor.WPF.providers.AudioProvider.Device;
-using PelnoNor.WPF.providers.AudioProvider.actions.meetingMicrophoneMute;
 using PelnoNor.WPF.providers.AudioProvider.ui.settings;
 using PelnoNor.WPF.providers.AudioProvider.utils;
 using WPFLocalizeExtension.Extensions;

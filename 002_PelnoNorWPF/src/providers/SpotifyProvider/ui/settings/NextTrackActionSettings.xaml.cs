@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml;
 using System.Xml.Serialization;
-using Provider.Spotify.ui.settings;
 
 namespace PelnoNor.WPF.providers.SpotifyProvider.ui.settings
 {

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Auth0.OidcClient;
-using IdentityModel.OidcClient;
 using PelnoNor.WPF.providers.TeamsProvider.utils;
 using TokenProvider = PelnoNor.WPF.providers.TeamsProvider.utils.TokenProvider;
 
