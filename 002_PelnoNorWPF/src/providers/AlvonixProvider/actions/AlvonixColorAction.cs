@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using PelnoNor.Devices;
 using PelnoNor.Localization;
+using PelnoNor.Providers;
 using PelnoNor.Providers.Actions;
 using PelnoNor.Providers.UI;
 using PelnoNor.WPF.providers.AlvonixProvider.ui.settings;

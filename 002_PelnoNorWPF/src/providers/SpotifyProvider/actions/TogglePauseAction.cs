@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using PelnoNor.Devices;
 using PelnoNor.Localization;
+using PelnoNor.Providers;
 using PelnoNor.Providers.Actions;
 using PelnoNor.Providers.UI;
 using PelnoNor.WPF.providers.SpotifyProvider.ui.icons;
