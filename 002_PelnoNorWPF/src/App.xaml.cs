@@ -76,6 +76,8 @@ namespace PelnoNor.WPF
 
             // Setup a handler for calls from other instances
             var pipeServer = new SingleInstancePipeServer();
+            pipeServer.OpenApplicationRequested += (o, args) =>
+                Current.Dispatcher.BeginInvoke(new Action(() => (Current.MainWindow as MainWindow)?.ShowWindow()));
             pipeServer.ListenToInstanceCalls(_instancePipeName);
 
             // Start the main window

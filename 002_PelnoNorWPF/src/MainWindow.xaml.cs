@@ -1,7 +1,9 @@
+using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media.Imaging;
 using PelnoNor.WPF.controls;
 using PelnoNor.WPF.pages;
 
@@ -64,6 +66,25 @@ namespace PelnoNor.WPF
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// Brings the window back from the tray or the taskbar.
+        /// </summary>
+        public void ShowWindow()
+        {
+            Show();
+            if (WindowState == WindowState.Minimized)
+            {
+                WindowState = WindowState.Normal;
+            }
+
+            Activate();
+        }
+
+        private void OnTrayIconClick(object sender, RoutedEventArgs e)
+        {
+            ShowWindow();
+        }
+
         public void SetCurrentView(UserControl view)
         {
             CurrentView = view;
@@ -89,6 +110,12 @@ namespace PelnoNor.WPF
             this.KeyDown += AltF4Close;
 
             InitializeComponent();
+
+            TrayIcon.IconSource = new BitmapImage(new Uri("pack://application:,,,/NorviNix.ico"));
+            TrayIcon.TrayLeftMouseUp += OnTrayIconClick;
+            // The icon is otherwise made when the window is first loaded, which a start in the
+            // tray never does.
+            TrayIcon.ForceCreate(false);
         }
     }
 }
