@@ -254,6 +254,7 @@ namespace PelnoNor.WPF.providers.IftttProvider.ui.settings
 			LoggedIn = false;
 			Email = null;
 
+			RefreshSettings();
 			LoginLoading = false;
 		}
 
