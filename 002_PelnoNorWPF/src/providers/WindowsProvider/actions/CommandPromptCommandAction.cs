@@ -75,7 +75,7 @@ namespace PelnoNor.WPF.providers.WindowsProvider.actions
                     UseShellExecute = false,
                     CreateNoWindow = true,
                     FileName = "cmd.exe",
-                    Arguments = "/C < NUL " + _commandPromptCommandActionSettings.Command,
+                    Arguments = "/C < NUL " + _commandPromptCommandActionSettings.SavedCommand,
                     RedirectStandardOutput = true,
                     RedirectStandardError = true
                 }
