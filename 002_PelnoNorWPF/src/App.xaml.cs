@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Security.Principal;
 using System.Threading;
@@ -6,6 +7,7 @@ using System.Windows;
 using CrashReporterDotNET;
 using log4net;
 using PelnoNor.WPF.utils;
+using WPFLocalizeExtension.Engine;
 
 namespace PelnoNor.WPF
 {
@@ -22,19 +24,19 @@ namespace PelnoNor.WPF
         private readonly string _instancePipeName = "{NorviNix_22D4DFAC-4F8A-45F2-A05D-D3035CB61871}";
         private readonly Mutex _instanceMutex = new Mutex(true, "{NorviNix_FA8FB9D0-9F86-4742-90C1-2CEFC4291865}");
 
+        private bool _isOtherInstanceRunning;
+
         private void AppStartup(object sender, StartupEventArgs e)
         {
             // Apply log configuration
             log4net.Config.XmlConfigurator.Configure(Application.GetResourceStream(new Uri("pack://application:,,,/log4net.config"))?.Stream);
-
-            var isOtherInstanceRunning = false;
 
             try
             {
                 // The mutex name is shared by every copy of the app. A zero timeout makes this
                 // check return at once: false means another process holds the mutex. If an
                 // exception is swallowed below, this instance carries on as the first one.
-                isOtherInstanceRunning = !_instanceMutex.WaitOne(TimeSpan.Zero, true);
+                _isOtherInstanceRunning = !_instanceMutex.WaitOne(TimeSpan.Zero, true);
             }
             catch (ObjectDisposedException)
             {
@@ -49,7 +51,7 @@ namespace PelnoNor.WPF
             {
             }
 
-            if (isOtherInstanceRunning)
+            if (_isOtherInstanceRunning)
             {
                 Log.Info("Opening existing instance.");
                 var client = new SingleInstancePipeClient();
@@ -82,6 +84,10 @@ namespace PelnoNor.WPF
 
             // Start the main window
             var configManager = ConfigManager.Instance;
+            // The pages read their labels once when the window builds them, so the saved language
+            // is set first; the settings page falls back to English the same way.
+            LocalizeDictionary.Instance.SetCurrentThreadCulture = true;
+            LocalizeDictionary.Instance.Culture = new CultureInfo(configManager.ConfigModel.ApplicationSettings.Language ?? "en-US");
             var mainWindow = new MainWindow();
             if (configManager.ConfigModel.ApplicationSettings.StartMinimized)
             {
@@ -100,6 +106,10 @@ namespace PelnoNor.WPF
 
         private void AppExit(object sender, ExitEventArgs e)
         {
+            // A second copy leaves the devices to the first one.
+            if (_isOtherInstanceRunning)
+                return;
+
             // If connected to a device then reset colour to black when exitting
             var setColorCapableDevices = DeviceManager.Instance.ConnectedDevices.Where(d => d.HasCommand("SetColorCommand"));
             foreach (var setColorCapableDevice in setColorCapableDevices)

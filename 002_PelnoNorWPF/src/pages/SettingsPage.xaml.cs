@@ -83,9 +83,8 @@ namespace PelnoNor.WPF.pages
 
             if (enabled)
             {
-                var executable = Assembly.GetExecutingAssembly();
-                // Stores the assembly path without quotes, so the run entry is this exact path.
-                key?.SetValue("NorviNix", executable.Location);
+                // Stores the executable's path without quotes, so the run entry is this exact path.
+                key?.SetValue("NorviNix", Environment.ProcessPath);
             }
             else
             {

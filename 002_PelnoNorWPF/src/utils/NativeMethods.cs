@@ -36,7 +36,6 @@ namespace PelnoNor.WPF.utils
         {
             [FieldOffset(0)] public MouseInput Mouse;
             [FieldOffset(0)] public KeyboardInput Keyboard;
-            [FieldOffset(0)] public HardwareInput Hardware;
         }
 
         [StructLayout(LayoutKind.Sequential)]
@@ -58,14 +57,6 @@ namespace PelnoNor.WPF.utils
             public KeyboardFlags Flags;
             public uint Time;
             public IntPtr ExtraInfo;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        public struct HardwareInput
-        {
-            public uint Message;
-            public ushort ParamL;
-            public ushort ParamH;
         }
 
         /// <summary>
