@@ -1,8 +1,7 @@
-// Stand-in for the IFTTT relay server and its sign-in service (see RelayServer.cs). Listens on
-// http://127.0.0.1:5780/ unless told otherwise and prints each trigger that fires to standard
-// output, one per line: "<time> <id> <e-mail>". Status goes to standard error. Stops on Ctrl+C.
-//   --prefix URI              address to listen on (the app reads it from NORVINIX_IFTTT_RELAY)
-//   --token-lifetime SECONDS  how long an access token is valid (default 3600)
+// Stand-in for the IFTTT relay server and its sign-in service (see RelayServer.cs). Listens on the
+// address the app reads from NORVINIX_IFTTT_RELAY (http://127.0.0.1:5780/ when it is not set) and
+// prints each trigger that fires to standard output, one per line: "<time> <id> <e-mail>". Status
+// goes to standard error. Stops on Ctrl+C.
 using System;
 using System.Threading;
 
@@ -10,25 +9,17 @@ namespace IftttRelay
 {
     public static class Program
     {
-        public static void Main(string[] args)
+        public static void Main()
         {
-            var prefix = RelayServer.DefaultPrefix;
-            var tokenLifetime = TimeSpan.FromHours(1);
-            for (var i = 0; i + 1 < args.Length; i += 2)
+            var prefix = Environment.GetEnvironmentVariable("NORVINIX_IFTTT_RELAY");
+            if (string.IsNullOrWhiteSpace(prefix))
             {
-                switch (args[i])
-                {
-                    case "--prefix":
-                        prefix = args[i + 1].EndsWith("/") ? args[i + 1] : args[i + 1] + "/";
-                        break;
-                    case "--token-lifetime":
-                        tokenLifetime = TimeSpan.FromSeconds(int.Parse(args[i + 1]));
-                        break;
-                }
+                prefix = "http://127.0.0.1:5780/";
             }
 
-            var server = new RelayServer(prefix, tokenLifetime);
-            server.TriggerFired += fired => Console.Out.WriteLine($"{fired.FiredAt:O} {fired.Id} {fired.Email}");
+            prefix = prefix.EndsWith("/") ? prefix : prefix + "/";
+            var server = new RelayServer(prefix, TimeSpan.FromHours(1));
+            server.TriggerFired += fired => Console.Out.WriteLine($"{DateTime.Now:O} {fired.Id} {fired.Email}");
 
             using var stopped = new ManualResetEventSlim();
             Console.CancelKeyPress += (sender, e) =>

@@ -1,60 +1,40 @@
 // Stand-in for the IFTTT relay server and its sign-in service, which cannot be had here. It
-// serves, over plain HTTP on this machine, the endpoints the app's
+// serves, over plain HTTP on this machine, what the app's
 // providers/IftttProvider/utils/IftttClient.cs and TokenCache.cs call:
 //   GET    /signin?redirect_uri=URI           sign-in page: asks for an e-mail address
 //   GET    /signin?redirect_uri=URI&email=E   signs E in: redirects to URI?code=CODE
 //   GET    /signin?redirect_uri=URI&cancel=1  redirects to URI?error=access_denied
 //   POST   /token  grant_type=authorization_code&code=CODE   -> tokens (JSON)
-//   POST   /token  grant_type=refresh_token&refresh_token=R  -> new access token (JSON)
+//   POST   /token  grant_type=refresh_token&refresh_token=R  -> a new access token (JSON)
 //   POST   /ids             (Bearer)  -> {"id": "..."}, a new ID of the signed-in account
-//   DELETE /ids/{id}        (Bearer)  -> 204, or 404 when the account has no such ID
+//   DELETE /ids/{id}        (Bearer)  -> forgets the account's ID
 //   POST   /triggers/{id}   (Bearer)  -> records that the ID's trigger fired
-//   GET    /triggers[?id=ID]          -> the recorded triggers (JSON), in the order they fired;
-//                                        this is where IFTTT would collect them
 // Tokens and IDs live in memory only. Any e-mail is accepted; there is no password.
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.IO;
 using System.Net;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
-using System.Text.Json.Serialization;
-using System.Threading;
 using System.Threading.Tasks;
+using System.Web;
 
 namespace IftttRelay
 {
     public class FiredTrigger
     {
-        [JsonPropertyName("id")] public string Id { get; set; }
-        [JsonPropertyName("email")] public string Email { get; set; }
-        [JsonPropertyName("fired_at")] public DateTime FiredAt { get; set; }
+        public string Id { get; set; }
+        public string Email { get; set; }
     }
 
     public class RelayServer
     {
-        public const string DefaultPrefix = "http://127.0.0.1:5780/";
-
-        private class AccessToken
-        {
-            public string Email;
-            public DateTime ExpiresAt;
-        }
-
-        private class Code
-        {
-            public string Email;
-            public string RedirectUri;
-        }
-
         private readonly object _lock = new object();
-        private readonly Dictionary<string, Code> _codes = new Dictionary<string, Code>();
-        private readonly Dictionary<string, AccessToken> _accessTokens = new Dictionary<string, AccessToken>();
-        // Refresh token -> e-mail. A refresh token stays valid; a refresh hands the same one back.
+        // Sign-in code, refresh token or ID -> e-mail of its account.
+        private readonly Dictionary<string, string> _codes = new Dictionary<string, string>();
         private readonly Dictionary<string, string> _refreshTokens = new Dictionary<string, string>();
-        // ID -> e-mail of the account that owns it.
         private readonly Dictionary<string, string> _ids = new Dictionary<string, string>();
+        private readonly Dictionary<string, (string Email, DateTime ExpiresAt)> _accessTokens = new Dictionary<string, (string, DateTime)>();
         private readonly List<FiredTrigger> _firedTriggers = new List<FiredTrigger>();
 
         private readonly HttpListener _listener = new HttpListener();
@@ -79,7 +59,7 @@ namespace IftttRelay
             {
                 lock (_lock)
                 {
-                    return _firedTriggers.ToList();
+                    return _firedTriggers.ToArray();
                 }
             }
         }
@@ -97,7 +77,7 @@ namespace IftttRelay
 
         private async Task AcceptLoop()
         {
-            while (_listener.IsListening)
+            while (true)
             {
                 HttpListenerContext context;
                 try
@@ -118,206 +98,152 @@ namespace IftttRelay
         {
             var request = context.Request;
             var response = context.Response;
+            var segments = request.Url.AbsolutePath.Trim('/').Split('/');
+            var route = request.HttpMethod + " " + segments[0];
+            var id = segments.Length > 1 ? Uri.UnescapeDataString(segments[1]) : null;
             try
             {
-                var segments = request.Url.AbsolutePath.Trim('/').Split('/', StringSplitOptions.RemoveEmptyEntries);
-                var method = request.HttpMethod;
-
-                if (method == "GET" && segments.Length == 1 && segments[0] == "signin")
+                if (route == "GET signin")
                 {
                     SignIn(request, response);
                 }
-                else if (method == "POST" && segments.Length == 1 && segments[0] == "token")
+                else if (route == "POST token")
                 {
                     Token(request, response);
                 }
-                else if (method == "POST" && segments.Length == 1 && segments[0] == "ids")
+                else if (Authorize(request) is not { } email)
                 {
-                    var email = Authorize(request);
-                    if (email == null)
-                    {
-                        WriteJson(response, 401, new { error = "invalid_token" });
-                        return;
-                    }
-
-                    var id = NewSecret(9);
+                    Write(response, 401, null, null);
+                }
+                else if (route == "POST ids")
+                {
+                    var newId = Guid.NewGuid().ToString("N");
                     lock (_lock)
                     {
-                        _ids[id] = email;
+                        _ids[newId] = email;
                     }
 
-                    WriteJson(response, 200, new { id });
+                    Write(response, 200, "application/json", JsonSerializer.Serialize(new { id = newId }));
                 }
-                else if (method == "DELETE" && segments.Length == 2 && segments[0] == "ids")
+                else if (route == "DELETE ids")
                 {
-                    var email = Authorize(request);
-                    if (email == null)
-                    {
-                        WriteJson(response, 401, new { error = "invalid_token" });
-                        return;
-                    }
-
-                    var id = Uri.UnescapeDataString(segments[1]);
                     bool removed;
                     lock (_lock)
                     {
                         removed = _ids.TryGetValue(id, out var owner) && owner == email && _ids.Remove(id);
                     }
 
-                    response.StatusCode = removed ? 204 : 404;
-                    response.Close();
+                    Write(response, removed ? 204 : 404, null, null);
                 }
-                else if (method == "POST" && segments.Length == 2 && segments[0] == "triggers")
+                else if (route == "POST triggers")
                 {
-                    var email = Authorize(request);
-                    if (email == null)
-                    {
-                        WriteJson(response, 401, new { error = "invalid_token" });
-                        return;
-                    }
-
-                    var id = Uri.UnescapeDataString(segments[1]);
                     FiredTrigger fired = null;
                     lock (_lock)
                     {
                         if (_ids.TryGetValue(id, out var owner) && owner == email)
                         {
-                            fired = new FiredTrigger { Id = id, Email = email, FiredAt = DateTime.UtcNow };
+                            fired = new FiredTrigger { Id = id, Email = email };
                             _firedTriggers.Add(fired);
                         }
                     }
 
-                    if (fired == null)
+                    if (fired != null)
                     {
-                        WriteJson(response, 404, new { error = "unknown_id" });
-                        return;
+                        TriggerFired?.Invoke(fired);
                     }
 
-                    TriggerFired?.Invoke(fired);
-                    WriteJson(response, 200, fired);
-                }
-                else if (method == "GET" && segments.Length == 1 && segments[0] == "triggers")
-                {
-                    var id = request.QueryString["id"];
-                    WriteJson(response, 200, FiredTriggers.Where(t => id == null || t.Id == id).ToList());
+                    Write(response, fired != null ? 204 : 404, null, null);
                 }
                 else
                 {
-                    WriteJson(response, 404, new { error = "not_found" });
+                    Write(response, 404, null, null);
                 }
             }
             catch (Exception e)
             {
                 Console.Error.WriteLine(e);
-                try
-                {
-                    WriteJson(response, 500, new { error = e.Message });
-                }
-                catch (Exception)
-                {
-                    // The response was already under way.
-                }
+                response.Abort();
             }
         }
 
         private void SignIn(HttpListenerRequest request, HttpListenerResponse response)
         {
             var redirectUri = request.QueryString["redirect_uri"];
-            if (redirectUri == null)
-            {
-                WriteJson(response, 400, new { error = "missing redirect_uri" });
-                return;
-            }
-
-            var separator = redirectUri.Contains('?') ? "&" : "?";
-
+            var email = request.QueryString["email"];
             if (request.QueryString["cancel"] != null)
             {
-                response.Redirect(redirectUri + separator + "error=access_denied");
-                response.Close();
+                response.Redirect(redirectUri + "?error=access_denied");
+            }
+            else if (string.IsNullOrWhiteSpace(email))
+            {
+                Write(response, 200, "text/html; charset=utf-8",
+                    "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Sign in</title></head><body>"
+                    + "<h1>Sign in to the IFTTT relay (stand-in)</h1>"
+                    + "<form method=\"get\" action=\"/signin\">"
+                    + $"<input type=\"hidden\" name=\"redirect_uri\" value=\"{WebUtility.HtmlEncode(redirectUri)}\">"
+                    + "<label>E-mail <input type=\"email\" name=\"email\" required autofocus></label> "
+                    + "<button type=\"submit\">Sign in</button> "
+                    + "<button type=\"submit\" name=\"cancel\" value=\"1\" formnovalidate>Cancel</button>"
+                    + "</form></body></html>");
                 return;
             }
-
-            var email = request.QueryString["email"];
-            if (string.IsNullOrWhiteSpace(email))
+            else
             {
-                var page = "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Sign in</title></head><body>"
-                           + "<h1>Sign in to the IFTTT relay (stand-in)</h1>"
-                           + "<form method=\"get\" action=\"/signin\">"
-                           + $"<input type=\"hidden\" name=\"redirect_uri\" value=\"{WebUtility.HtmlEncode(redirectUri)}\">"
-                           + "<label>E-mail <input type=\"email\" name=\"email\" required autofocus></label> "
-                           + "<button type=\"submit\">Sign in</button> "
-                           + "<button type=\"submit\" name=\"cancel\" value=\"1\" formnovalidate>Cancel</button>"
-                           + "</form></body></html>";
-                Write(response, 200, "text/html; charset=utf-8", page);
-                return;
+                var code = Guid.NewGuid().ToString("N");
+                lock (_lock)
+                {
+                    _codes[code] = email.Trim();
+                }
+
+                response.Redirect(redirectUri + "?code=" + code);
             }
 
-            var code = NewSecret(24);
-            lock (_lock)
-            {
-                _codes[code] = new Code { Email = email.Trim(), RedirectUri = redirectUri };
-            }
-
-            response.Redirect(redirectUri + separator + "code=" + Uri.EscapeDataString(code));
             response.Close();
         }
 
         private void Token(HttpListenerRequest request, HttpListenerResponse response)
         {
-            string body;
-            using (var reader = new System.IO.StreamReader(request.InputStream, Encoding.UTF8))
-            {
-                body = reader.ReadToEnd();
-            }
-
-            var form = ParseForm(body);
-            form.TryGetValue("grant_type", out var grantType);
-
-            string email = null;
-            string refreshToken = null;
-            string accessToken = null;
+            var form = HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd());
+            var accessToken = Guid.NewGuid().ToString("N");
+            string refreshToken;
+            string email;
             lock (_lock)
             {
-                if (grantType == "authorization_code" && form.TryGetValue("code", out var code)
-                                                      && _codes.TryGetValue(code, out var issued))
+                if (form["grant_type"] == "refresh_token")
                 {
-                    // A code is good for one exchange, and only for the address it was sent to.
-                    _codes.Remove(code);
-                    if (!form.TryGetValue("redirect_uri", out var redirectUri) || redirectUri == issued.RedirectUri)
+                    // A refresh token stays valid; a refresh hands the same one back.
+                    refreshToken = form["refresh_token"];
+                    _refreshTokens.TryGetValue(refreshToken, out email);
+                }
+                else
+                {
+                    // A sign-in code is good for one exchange.
+                    refreshToken = Guid.NewGuid().ToString("N");
+                    if (_codes.Remove(form["code"], out email))
                     {
-                        email = issued.Email;
-                        refreshToken = NewSecret(32);
                         _refreshTokens[refreshToken] = email;
                     }
-                }
-                else if (grantType == "refresh_token" && form.TryGetValue("refresh_token", out var presented)
-                                                      && _refreshTokens.TryGetValue(presented, out var owner))
-                {
-                    email = owner;
-                    refreshToken = presented;
                 }
 
                 if (email != null)
                 {
-                    accessToken = NewSecret(32);
-                    _accessTokens[accessToken] = new AccessToken { Email = email, ExpiresAt = DateTime.UtcNow + _tokenLifetime };
+                    _accessTokens[accessToken] = (email, DateTime.UtcNow + _tokenLifetime);
                 }
             }
 
-            if (accessToken == null)
+            if (email == null)
             {
-                WriteJson(response, 400, new { error = "invalid_grant" });
+                Write(response, 400, null, null);
                 return;
             }
 
-            WriteJson(response, 200, new Dictionary<string, object>
+            Write(response, 200, "application/json", JsonSerializer.Serialize(new
             {
-                { "access_token", accessToken },
-                { "refresh_token", refreshToken },
-                { "expires_in", (int) _tokenLifetime.TotalSeconds },
-                { "email", email }
-            });
+                access_token = accessToken,
+                refresh_token = refreshToken,
+                expires_in = (int) _tokenLifetime.TotalSeconds,
+                email
+            }));
         }
 
         /// <summary>
@@ -325,54 +251,23 @@ namespace IftttRelay
         /// </summary>
         private string Authorize(HttpListenerRequest request)
         {
-            var header = request.Headers["Authorization"];
-            if (header == null || !header.StartsWith("Bearer "))
-            {
-                return null;
-            }
-
-            var token = header.Substring("Bearer ".Length).Trim();
+            var token = request.Headers["Authorization"]?.Replace("Bearer ", "");
             lock (_lock)
             {
-                if (_accessTokens.TryGetValue(token, out var accessToken) && accessToken.ExpiresAt > DateTime.UtcNow)
-                {
-                    return accessToken.Email;
-                }
+                return token != null && _accessTokens.TryGetValue(token, out var access) && access.ExpiresAt > DateTime.UtcNow ? access.Email : null;
             }
-
-            return null;
-        }
-
-        private static Dictionary<string, string> ParseForm(string body)
-        {
-            var form = new Dictionary<string, string>();
-            foreach (var pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
-            {
-                var parts = pair.Split('=', 2);
-                var key = WebUtility.UrlDecode(parts[0]);
-                form[key] = parts.Length > 1 ? WebUtility.UrlDecode(parts[1]) : "";
-            }
-
-            return form;
-        }
-
-        private static string NewSecret(int bytes)
-        {
-            return Convert.ToHexString(RandomNumberGenerator.GetBytes(bytes)).ToLowerInvariant();
-        }
-
-        private static void WriteJson(HttpListenerResponse response, int status, object value)
-        {
-            Write(response, status, "application/json", JsonSerializer.Serialize(value));
         }
 
         private static void Write(HttpListenerResponse response, int status, string contentType, string text)
         {
-            var bytes = Encoding.UTF8.GetBytes(text);
             response.StatusCode = status;
-            response.ContentType = contentType;
-            response.ContentLength64 = bytes.Length;
-            response.OutputStream.Write(bytes, 0, bytes.Length);
+            if (text != null)
+            {
+                var bytes = Encoding.UTF8.GetBytes(text);
+                response.ContentType = contentType;
+                response.OutputStream.Write(bytes, 0, bytes.Length);
+            }
+
             response.Close();
         }
     }

@@ -8,8 +8,6 @@ namespace PelnoNor.WPF.providers.IftttProvider.localization {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
         internal IftttProviderLoc() {
         }
 
@@ -22,55 +20,46 @@ namespace PelnoNor.WPF.providers.IftttProvider.localization {
                 return resourceMan;
             }
         }
-        
-        public static global::System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
-            }
-        }
 
         public static string IftttTriggerAction_Settings_NeedLogin {
             get {
-                return ResourceManager.GetString("IftttTriggerAction.Settings.NeedLogin", resourceCulture);
+                return ResourceManager.GetString("IftttTriggerAction.Settings.NeedLogin");
             }
         }
 
         public static string IftttTriggerAction_Settings_LogIn {
             get {
-                return ResourceManager.GetString("IftttTriggerAction.Settings.LogIn", resourceCulture);
+                return ResourceManager.GetString("IftttTriggerAction.Settings.LogIn");
             }
         }
 
         public static string IftttTriggerAction_Settings_LogOut {
             get {
-                return ResourceManager.GetString("IftttTriggerAction.Settings.LogOut", resourceCulture);
+                return ResourceManager.GetString("IftttTriggerAction.Settings.LogOut");
             }
         }
 
         public static string IftttTriggerAction_Settings_Loading {
             get {
-                return ResourceManager.GetString("IftttTriggerAction.Settings.Loading", resourceCulture);
+                return ResourceManager.GetString("IftttTriggerAction.Settings.Loading");
             }
         }
 
         public static string IftttTriggerAction_Settings_CurrentEmail {
             get {
-                return ResourceManager.GetString("IftttTriggerAction.Settings.CurrentEmail", resourceCulture);
+                return ResourceManager.GetString("IftttTriggerAction.Settings.CurrentEmail");
             }
         }
 
         public static string IftttTriggerAction_Settings_IftttId {
             get {
-                return ResourceManager.GetString("IftttTriggerAction.Settings.IftttId", resourceCulture);
+                return ResourceManager.GetString("IftttTriggerAction.Settings.IftttId");
             }
         }
 
         public static string IftttTriggerAction_Settings_CopyIdHint {
             get {
-                return ResourceManager.GetString("IftttTriggerAction.Settings.CopyIdHint", resourceCulture);
+                return ResourceManager.GetString("IftttTriggerAction.Settings.CopyIdHint");
             }
         }
     }

@@ -1,6 +1,6 @@
 using System;
-using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using log4net;
 using Newtonsoft.Json;
@@ -12,7 +12,7 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
     /// </summary>
     internal class IdDto
     {
-        [JsonProperty("id", Required = Required.Always)]
+        [JsonProperty("id")]
         public string Id { get; set; }
     }
 
@@ -26,17 +26,12 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         private static readonly ILog Log = LogManager.GetLogger("IftttClient");
 
         /// <summary>
-        /// Environment variable holding the relay's base address, e.g. "http://127.0.0.1:5780/".
+        /// Environment variable holding the relay's base address; http://127.0.0.1:5780/ when it
+        /// is not set.
         /// </summary>
         public const string RelayAddressVariable = "NORVINIX_IFTTT_RELAY";
 
-        public const string DefaultRelayAddress = "http://127.0.0.1:5780/";
-
-        /// <summary>
-        /// Base address of the relay, read from <see cref="RelayAddressVariable"/> when the client
-        /// is created, or <see cref="DefaultRelayAddress"/> when that is not set.
-        /// </summary>
-        public Uri BaseAddress { get; }
+        private readonly Uri _baseAddress;
 
         public TokenCache TokenCache { get; }
 
@@ -49,12 +44,12 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
             var address = Environment.GetEnvironmentVariable(RelayAddressVariable);
             if (string.IsNullOrWhiteSpace(address))
             {
-                address = DefaultRelayAddress;
+                address = "http://127.0.0.1:5780/";
             }
 
             // A base address without a trailing slash would drop its last segment in relative URIs.
-            BaseAddress = new Uri(address.EndsWith("/") ? address : address + "/");
-            TokenCache = new TokenCache(BaseAddress);
+            _baseAddress = new Uri(address.EndsWith("/") ? address : address + "/");
+            TokenCache = new TokenCache(_baseAddress);
         }
 
         /// <summary>
@@ -63,33 +58,8 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         /// </summary>
         public async Task<string> GetId()
         {
-            using (var httpClient = new HttpClient())
-            {
-                try
-                {
-                    var request = new HttpRequestMessage
-                    {
-                        Method = HttpMethod.Post,
-                        RequestUri = new Uri(BaseAddress, "ids"),
-                        Headers = { { HttpRequestHeader.Authorization.ToString(), "Bearer " + TokenCache.AccessToken } }
-                    };
-
-                    var response = await httpClient.SendAsync(request).ConfigureAwait(false);
-                    if (!response.IsSuccessStatusCode)
-                    {
-                        Log.Warn($"Relay refused a new ID: {(int) response.StatusCode}");
-                        return null;
-                    }
-
-                    var body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                    return JsonConvert.DeserializeObject<IdDto>(body).Id;
-                }
-                catch (Exception e)
-                {
-                    Log.Warn("Couldn't get an ID from the relay", e);
-                    return null;
-                }
-            }
+            var body = await SendAsync(HttpMethod.Post, "ids").ConfigureAwait(false);
+            return body == null ? null : JsonConvert.DeserializeObject<IdDto>(body).Id;
         }
 
         /// <summary>
@@ -97,28 +67,7 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         /// </summary>
         public async Task DeleteId(string id)
         {
-            using (var httpClient = new HttpClient())
-            {
-                try
-                {
-                    var request = new HttpRequestMessage
-                    {
-                        Method = HttpMethod.Delete,
-                        RequestUri = new Uri(BaseAddress, "ids/" + Uri.EscapeDataString(id)),
-                        Headers = { { HttpRequestHeader.Authorization.ToString(), "Bearer " + TokenCache.AccessToken } }
-                    };
-
-                    var response = await httpClient.SendAsync(request).ConfigureAwait(false);
-                    if (!response.IsSuccessStatusCode)
-                    {
-                        Log.Warn($"Relay refused to delete ID {id}: {(int) response.StatusCode}");
-                    }
-                }
-                catch (Exception e)
-                {
-                    Log.Warn($"Couldn't delete ID {id} on the relay", e);
-                }
-            }
+            await SendAsync(HttpMethod.Delete, "ids/" + Uri.EscapeDataString(id)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -127,31 +76,36 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         /// </summary>
         public async Task<bool> FireTrigger(string id)
         {
+            return await SendAsync(HttpMethod.Post, "triggers/" + Uri.EscapeDataString(id)).ConfigureAwait(false) != null;
+        }
+
+        /// <summary>
+        /// Sends the request with the access token. The response body, or null when the relay
+        /// refused or could not be reached.
+        /// </summary>
+        private async Task<string> SendAsync(HttpMethod method, string path)
+        {
             using (var httpClient = new HttpClient())
             {
                 try
                 {
-                    var request = new HttpRequestMessage
-                    {
-                        Method = HttpMethod.Post,
-                        RequestUri = new Uri(BaseAddress, "triggers/" + Uri.EscapeDataString(id)),
-                        Headers = { { HttpRequestHeader.Authorization.ToString(), "Bearer " + TokenCache.AccessToken } }
-                    };
+                    var request = new HttpRequestMessage(method, new Uri(_baseAddress, path));
+                    request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", TokenCache.AccessToken);
 
                     var response = await httpClient.SendAsync(request).ConfigureAwait(false);
-                    if (!response.IsSuccessStatusCode)
+                    if (response.IsSuccessStatusCode)
                     {
-                        Log.Warn($"Relay refused the trigger of ID {id}: {(int) response.StatusCode}");
-                        return false;
+                        return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     }
 
-                    return true;
+                    Log.Warn($"Relay refused {method} {path}: {(int) response.StatusCode}");
                 }
                 catch (Exception e)
                 {
-                    Log.Warn($"Couldn't fire the trigger of ID {id}", e);
-                    return false;
+                    Log.Warn($"Couldn't reach the relay for {method} {path}", e);
                 }
+
+                return null;
             }
         }
     }

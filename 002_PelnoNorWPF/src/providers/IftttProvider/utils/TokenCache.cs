@@ -12,33 +12,19 @@ using Newtonsoft.Json;
 namespace PelnoNor.WPF.providers.IftttProvider.utils
 {
     /// <summary>
-    /// Token response of the relay, for both the code exchange and the refresh.
+    /// The relay's token response (expires_in), kept with its expiry (expires_at) as SaveTokens
+    /// writes it.
     /// </summary>
-    internal class TokenResponseDto
-    {
-        [JsonProperty("access_token", Required = Required.Always)]
-        public string AccessToken { get; set; }
-
-        [JsonProperty("refresh_token", Required = Required.Always)]
-        public string RefreshToken { get; set; }
-
-        [JsonProperty("expires_in", Required = Required.Always)]
-        public int ExpiresIn { get; set; }
-
-        [JsonProperty("email")]
-        public string Email { get; set; }
-    }
-
-    /// <summary>
-    /// The tokens as SaveTokens writes them and LoadTokens reads them back.
-    /// </summary>
-    internal class StoredTokensDto
+    internal class TokensDto
     {
         [JsonProperty("access_token")]
         public string AccessToken { get; set; }
 
         [JsonProperty("refresh_token")]
         public string RefreshToken { get; set; }
+
+        [JsonProperty("expires_in")]
+        public int ExpiresIn { get; set; }
 
         [JsonProperty("expires_at")]
         public DateTime ExpiresAt { get; set; }
@@ -68,9 +54,10 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
 
         private readonly Uri _baseAddress;
 
-        private string _refreshToken;
-        private DateTime _expiresAt;
-        private string _email;
+        /// <summary>
+        /// Null when signed out.
+        /// </summary>
+        private TokensDto _tokens;
 
         /// <summary>
         /// Opens the relay's sign-in page. The system browser by default; a test can put in its
@@ -82,7 +69,7 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         /// <summary>
         /// The current access token, or null when signed out.
         /// </summary>
-        public string AccessToken { get; private set; }
+        public string AccessToken => _tokens?.AccessToken;
 
         public TokenCache(Uri baseAddress)
         {
@@ -114,9 +101,7 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
                 var context = await contextTask.ConfigureAwait(false);
                 var code = context.Request.QueryString["code"];
 
-                var page = Encoding.UTF8.GetBytes("<html><body>You can close this window and return to NorviNix.</body></html>");
-                context.Response.ContentType = "text/html; charset=utf-8";
-                context.Response.ContentLength64 = page.Length;
+                var page = Encoding.UTF8.GetBytes("You can close this window and return to NorviNix.");
                 await context.Response.OutputStream.WriteAsync(page, 0, page.Length).ConfigureAwait(false);
                 context.Response.Close();
 
@@ -125,14 +110,11 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
                     return false;
                 }
 
-                var tokens = await RequestTokensAsync(new Dictionary<string, string>
+                Store(await RequestTokensAsync(new Dictionary<string, string>
                 {
                     { "grant_type", "authorization_code" },
-                    { "code", code },
-                    { "redirect_uri", redirectUri }
-                }).ConfigureAwait(false);
-
-                Store(tokens);
+                    { "code", code }
+                }).ConfigureAwait(false));
                 return true;
             }
             catch (AuthException)
@@ -158,13 +140,7 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         {
             try
             {
-                var json = Encoding.UTF8.GetString(Convert.FromBase64String(secureToken));
-                var stored = JsonConvert.DeserializeObject<StoredTokensDto>(json);
-
-                AccessToken = stored.AccessToken;
-                _refreshToken = stored.RefreshToken;
-                _expiresAt = stored.ExpiresAt;
-                _email = stored.Email;
+                _tokens = JsonConvert.DeserializeObject<TokensDto>(Encoding.UTF8.GetString(Convert.FromBase64String(secureToken)));
             }
             catch (Exception e)
             {
@@ -178,24 +154,12 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         /// </summary>
         public string SaveTokens()
         {
-            if (_refreshToken == null)
-            {
-                return null;
-            }
-
-            var json = JsonConvert.SerializeObject(new StoredTokensDto
-            {
-                AccessToken = AccessToken,
-                RefreshToken = _refreshToken,
-                ExpiresAt = _expiresAt,
-                Email = _email
-            });
-            return Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+            return _tokens == null ? null : Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(_tokens)));
         }
 
         public string GetEmail()
         {
-            return _email;
+            return _tokens?.Email;
         }
 
         /// <summary>
@@ -205,26 +169,25 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
         /// </summary>
         public bool CheckIfValidAndRefreshIfNeeded()
         {
-            if (_refreshToken == null)
+            if (_tokens == null)
             {
                 return false;
             }
 
-            if (AccessToken != null && DateTime.UtcNow < _expiresAt - ExpiryMargin)
+            if (DateTime.UtcNow < _tokens.ExpiresAt - ExpiryMargin)
             {
                 return true;
             }
 
-            TokenResponseDto tokens;
             try
             {
                 // Run on the thread pool so waiting here cannot deadlock a UI thread the
                 // continuations would otherwise return to.
-                tokens = Task.Run(() => RequestTokensAsync(new Dictionary<string, string>
+                Store(Task.Run(() => RequestTokensAsync(new Dictionary<string, string>
                 {
                     { "grant_type", "refresh_token" },
-                    { "refresh_token", _refreshToken }
-                })).GetAwaiter().GetResult();
+                    { "refresh_token", _tokens.RefreshToken }
+                })).GetAwaiter().GetResult());
             }
             catch (AuthException)
             {
@@ -236,44 +199,35 @@ namespace PelnoNor.WPF.providers.IftttProvider.utils
                 throw new AuthException("Couldn't reach the IFTTT relay: " + e.Message, e);
             }
 
-            Store(tokens);
             return true;
         }
 
         public void ClearToken()
         {
-            AccessToken = null;
-            _refreshToken = null;
-            _expiresAt = default;
-            _email = null;
+            _tokens = null;
         }
 
-        private void Store(TokenResponseDto tokens)
+        private void Store(TokensDto tokens)
         {
-            AccessToken = tokens.AccessToken;
-            _refreshToken = tokens.RefreshToken;
-            _expiresAt = DateTime.UtcNow.AddSeconds(tokens.ExpiresIn);
-            // A refresh response may leave the e-mail out; the one from the sign-in stays then.
-            _email = tokens.Email ?? _email;
+            tokens.ExpiresAt = DateTime.UtcNow.AddSeconds(tokens.ExpiresIn);
+            _tokens = tokens;
         }
 
         /// <summary>
         /// Posts the form to the relay's token endpoint. An AuthException when the relay refuses.
         /// </summary>
-        private async Task<TokenResponseDto> RequestTokensAsync(Dictionary<string, string> form)
+        private async Task<TokensDto> RequestTokensAsync(Dictionary<string, string> form)
         {
             using (var httpClient = new HttpClient())
             {
                 var response = await httpClient.PostAsync(new Uri(_baseAddress, "token"), new FormUrlEncodedContent(form)).ConfigureAwait(false);
-                var body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-
                 if (!response.IsSuccessStatusCode)
                 {
-                    Log.Warn($"Relay refused the token request: {(int) response.StatusCode} {body}");
+                    Log.Warn($"Relay refused the token request: {(int) response.StatusCode}");
                     throw new AuthException("Your IFTTT sign-in is no longer valid, please sign in again");
                 }
 
-                return JsonConvert.DeserializeObject<TokenResponseDto>(body);
+                return JsonConvert.DeserializeObject<TokensDto>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
             }
         }
 

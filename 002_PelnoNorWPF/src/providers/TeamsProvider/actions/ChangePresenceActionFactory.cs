@@ -15,8 +15,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
 
         public override string UniqueString => "CLY7LAXJH00006089I8PF9X5I";
         /// <summary>
-        /// Builds the key as "assembly:resource dictionary:key" from nameof parts, so renaming a
-        /// resource entry breaks the build rather than the lookup.
+        /// Builds the key as "assembly:resource dictionary:key".
         /// </summary>
         public override LocalizableString Name { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ChangePresenceAction.Name"));
         public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ChangePresenceAction.Description"));
