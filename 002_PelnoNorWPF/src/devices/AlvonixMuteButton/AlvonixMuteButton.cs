@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using HidSharp;
@@ -112,7 +114,9 @@ namespace PelnoNor.WPF.devices.AlvonixMuteButton
                 _ => typeof(AlvonixMuteButtonHoldTrigger),
             };
             var trigger = provider.Triggers.First(t => t.GetType() == triggerType);
-            TriggerManager.Instance.ExecuteActionList(new TriggerPath(UniqueString, provider.UniqueString, trigger.UniqueString), this);
+            // Recognised on the read or a timer thread; the trigger lists belong to the UI thread.
+            Application.Current?.Dispatcher.BeginInvoke(new Action(() =>
+                TriggerManager.Instance.ExecuteActionList(new TriggerPath(UniqueString, provider.UniqueString, trigger.UniqueString), this)));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Controls;
 using HidSharp;
 using log4net;
@@ -124,7 +125,9 @@ namespace PelnoNor.WPF.devices.NorviNix
 
         private void ExecuteTrigger(IInteractionProvider provider, ITrigger trigger)
         {
-            TriggerManager.Instance.ExecuteActionList(new TriggerPath(UniqueString, provider.UniqueString, trigger.UniqueString), this);
+            // Recognised on the read or a timer thread; the trigger lists belong to the UI thread.
+            Application.Current?.Dispatcher.BeginInvoke(new Action(() =>
+                TriggerManager.Instance.ExecuteActionList(new TriggerPath(UniqueString, provider.UniqueString, trigger.UniqueString), this)));
         }
 
         public override string GetSettings()
