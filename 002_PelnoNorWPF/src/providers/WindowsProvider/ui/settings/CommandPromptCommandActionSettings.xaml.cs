@@ -66,26 +66,19 @@ namespace PelnoNor.WPF.providers.WindowsProvider.ui.settings
         public bool DeserializeSettings(string settings)
         {
             var serializer = new XmlSerializer(typeof(SerializableCommandPromptCommandActionSettings));
-            using var stringReader = new StringReader(settings);
-            using var reader = XmlReader.Create(stringReader);
             SerializableCommandPromptCommandActionSettings data;
 
             try
             {
-                // Reads to the end first so malformed XML throws into the catch below.
-                while (reader.Read())
-                {
-                }
+                using var stringReader = new StringReader(settings);
+                using var reader = XmlReader.Create(stringReader);
 
-                using var stringReader2 = new StringReader(settings);
-                using var reader2 = XmlReader.Create(stringReader2);
-
-                if (!serializer.CanDeserialize(reader2))
+                if (!serializer.CanDeserialize(reader))
                 {
                     return false;
                 }
 
-                data = (SerializableCommandPromptCommandActionSettings) serializer.Deserialize(reader2);
+                data = (SerializableCommandPromptCommandActionSettings) serializer.Deserialize(reader);
             }
             catch (Exception)
             {
