@@ -159,7 +159,9 @@ namespace PelnoNor.Devices
         }
 
         /// <summary>
-        /// A device that is disabled or not connected writes nothing.
+        /// A device that is disabled or not connected writes nothing. The report is written
+        /// before the call returns (the exit black-out must not wait on the thread pool); a
+        /// failed write is handed back in the returned task.
         /// </summary>
         public Task WriteAsync(byte[] bytes)
         {
@@ -168,7 +170,15 @@ namespace PelnoNor.Devices
                 return Task.CompletedTask;
             }
 
-            return _stream.WriteAsync(bytes, 0, bytes.Length);
+            try
+            {
+                _stream.Write(bytes, 0, bytes.Length);
+                return Task.CompletedTask;
+            }
+            catch (Exception e)
+            {
+                return Task.FromException(e);
+            }
         }
 
         protected void OnPropertyChanged(string propertyName)

@@ -20,9 +20,6 @@ namespace PelnoNor.WPF.pages
         public ActionConfigurationPage(IAction action)
         {
             Action = action;
-            // Edits left unsaved on an earlier visit are dropped, so the view starts from the
-            // saved settings.
-            Action.RestoreSaved();
             InitializeComponent();
         }
 
@@ -47,6 +44,23 @@ namespace PelnoNor.WPF.pages
             // RemoveAction also disposes the action.
             _triggerManager.RemoveAction(_triggerManager.GetActionTriggerPath(Action), Action);
             _pageManager.SetPreviousPage();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (Disposed)
+            {
+                return;
+            }
+
+            // Edits left unsaved when the page closes are dropped, so the action's small display
+            // and the next visit show the saved settings that Execute uses.
+            if (disposing)
+            {
+                Action.RestoreSaved();
+            }
+
+            Disposed = true;
         }
     }
 }

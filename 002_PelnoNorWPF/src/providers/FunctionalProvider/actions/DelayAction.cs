@@ -65,13 +65,13 @@ namespace PelnoNor.WPF.providers.FunctionalProvider.actions
 
         /// <summary>
         /// Waits for the text still being edited, read as Save reads it: text that is no number,
-        /// or 0, waits the default 100 milliseconds.
+        /// 0 or a negative number waits the default 100 milliseconds.
         /// </summary>
         public override bool ExecuteUnsaved(IDevice device)
         {
             int.TryParse(_settings.Milliseconds, out var milliseconds);
 
-            if (milliseconds == 0)
+            if (milliseconds <= 0)
             {
                 milliseconds = 100;
             }

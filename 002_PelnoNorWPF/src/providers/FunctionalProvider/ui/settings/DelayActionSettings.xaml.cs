@@ -84,11 +84,11 @@ namespace PelnoNor.WPF.providers.FunctionalProvider.ui.settings
 		
 		public void Save()
 		{
-			// Empty, non-numeric or out-of-range text parses to 0, which becomes the default 100.
-			// For example, "abc" gives 100 and "250" gives 250; negative values are kept.
+			// Empty, non-numeric or out-of-range text parses to 0, which, like a negative number,
+			// becomes the default 100. For example, "abc" and "-5" give 100 and "250" gives 250.
 			int.TryParse(Milliseconds, out var ms);
 			
-			if (ms == 0)
+			if (ms <= 0)
 				ms = 100;
 
 			SavedMilliseconds = ms;
