@@ -84,8 +84,8 @@ namespace PelnoNor.WPF
 
             // Start the main window
             var configManager = ConfigManager.Instance;
-            // The pages read their labels once when the window builds them, so the saved language
-            // is set first; the settings page falls back to English the same way.
+            // The saved language is set before the window builds its pages, so they open in it
+            // (their labels follow later changes); the settings page falls back to English the same way.
             LocalizeDictionary.Instance.SetCurrentThreadCulture = true;
             LocalizeDictionary.Instance.Culture = new CultureInfo(configManager.ConfigModel.ApplicationSettings.Language ?? "en-US");
             var mainWindow = new MainWindow();

@@ -1,9 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using PelnoNor.Localization;
 using WPFLocalizeExtension.Engine;
 using WPFLocalizeExtension.Extensions;
@@ -85,5 +88,25 @@ namespace NorviNix.Tests
 
             Assert.Empty(missing);
         }
+
+        /// <summary>
+        /// Every {lex:Loc ...} label of the app's XAML names a dictionary and key that resolve,
+        /// so no page shows a raw key.
+        /// </summary>
+        [Fact]
+        public void EveryXamlLabelKeyResolves()
+        {
+            var appFolder = Path.GetFullPath(Path.Combine(SourceFolder(), "../../002_PelnoNorWPF/src"));
+            var keys = Directory.GetFiles(appFolder, "*.xaml", SearchOption.AllDirectories)
+                .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar))
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\{lex:Loc ([^}]+)\}").Select(m => m.Groups[1].Value))
+                .Distinct()
+                .ToList();
+            Assert.True(keys.Count > 70);
+
+            Assert.Empty(keys.Where(k => new LocExtension(k).GetLocalizedValue() == k));
+        }
+
+        private static string SourceFolder([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
     }
 }
