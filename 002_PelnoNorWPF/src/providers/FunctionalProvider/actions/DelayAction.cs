@@ -64,19 +64,11 @@ namespace PelnoNor.WPF.providers.FunctionalProvider.actions
         }
 
         /// <summary>
-        /// Waits for the text still being edited, read as Save reads it: text that is no number,
-        /// 0 or a negative number waits the default 100 milliseconds.
+        /// Waits for the text still being edited, read as Save reads it.
         /// </summary>
         public override bool ExecuteUnsaved(IDevice device)
         {
-            int.TryParse(_settings.Milliseconds, out var milliseconds);
-
-            if (milliseconds <= 0)
-            {
-                milliseconds = 100;
-            }
-
-            Thread.Sleep(milliseconds);
+            Thread.Sleep(_settings.PendingMilliseconds);
             return true;
         }
 

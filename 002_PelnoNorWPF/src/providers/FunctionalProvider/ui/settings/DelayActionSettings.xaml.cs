@@ -82,16 +82,23 @@ namespace PelnoNor.WPF.providers.FunctionalProvider.ui.settings
 			}
 		}
 		
+		/// <summary>
+		/// The delay the edited text gives. Empty, non-numeric or out-of-range text parses to 0,
+		/// which, like a negative number, becomes the default 100. For example, "abc" and "-5"
+		/// give 100 and "250" gives 250.
+		/// </summary>
+		public int PendingMilliseconds
+		{
+			get
+			{
+				int.TryParse(Milliseconds, out var ms);
+				return ms <= 0 ? 100 : ms;
+			}
+		}
+		
 		public void Save()
 		{
-			// Empty, non-numeric or out-of-range text parses to 0, which, like a negative number,
-			// becomes the default 100. For example, "abc" and "-5" give 100 and "250" gives 250.
-			int.TryParse(Milliseconds, out var ms);
-			
-			if (ms <= 0)
-				ms = 100;
-
-			SavedMilliseconds = ms;
+			SavedMilliseconds = PendingMilliseconds;
 			OnPropertyChanged("SavedMilliseconds");
 		}
 
