@@ -210,7 +210,9 @@ namespace PelnoNor.WPF
                 pair.Key.TriggerUniqueString == triggerPath.TriggerUniqueString);
             // A trigger with no actions does nothing.
             if (triggerActions.Equals(default(KeyValuePair<TriggerPath, ObservableCollection<IAction>>))) return;
-            var actionList = triggerActions.Value;
+            // A copy is run, so actions added or removed on the UI thread meanwhile do not break the
+            // loop.
+            var actionList = triggerActions.Value.ToList();
             Task.Run(() =>
             {
                 foreach (var action in actionList)

@@ -79,7 +79,7 @@ namespace PelnoNor.WPF.pages
         {
             // Opened writable under the current user only; if the key is missing, enabling does
             // nothing and disabling returns early.
-            var key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            using var key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
 
             if (enabled)
             {

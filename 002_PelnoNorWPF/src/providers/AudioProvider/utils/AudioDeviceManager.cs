@@ -64,6 +64,7 @@ namespace PelnoNor.WPF.providers.AudioProvider.utils
             {
                 Devices.Remove(device);
             });
+            device.Release();
         }
 
         /// <summary>
@@ -131,7 +132,8 @@ namespace PelnoNor.WPF.providers.AudioProvider.utils
                 return;
             }
 
-            var existingDevice = Devices.FirstOrDefault(d => d.Id == deviceId);
+            // Read on the dispatcher thread, where the list changes, so it is not walked mid-change.
+            var existingDevice = _dispatcher.Invoke(() => Devices.FirstOrDefault(d => d.Id == deviceId));
 
 
             // Active adds a device only if it is not listed yet; any other state removes a listed

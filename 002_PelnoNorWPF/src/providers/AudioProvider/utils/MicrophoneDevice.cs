@@ -69,6 +69,20 @@ namespace PelnoNor.WPF.providers.AudioProvider.utils
             }
             catch { /* ignore if the revert fails, due to changes. */ }
         }
+
+        /// <summary>
+        /// Drops the volume notification and releases the endpoint once the device has left the
+        /// list.
+        /// </summary>
+        public void Release()
+        {
+            AudioDevice.AudioEndpointVolume.OnVolumeNotification -= OnDeviceVolumeNotification;
+            try
+            {
+                AudioDevice.Dispose();
+            }
+            catch { /* ignore if the endpoint is already gone. */ }
+        }
     }
 
 }

@@ -119,6 +119,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
             if (disposing)
             {
                 _smallDisplay.Dispose();
+                _settings.Dispose();
             }
 
             Disposed = true;

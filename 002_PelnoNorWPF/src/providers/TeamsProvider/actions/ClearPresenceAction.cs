@@ -103,6 +103,11 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
             if (Disposed)
                 return;
 
+            if (disposing)
+            {
+                _settings.Dispose();
+            }
+
             Disposed = true;
         }
     }

@@ -68,7 +68,7 @@ namespace PelnoNor.WPF.providers.WindowsProvider.actions
         {
             string processed;
             
-            var process = new Process
+            using var process = new Process
             {
                 StartInfo =
                 {
@@ -142,7 +142,7 @@ namespace PelnoNor.WPF.providers.WindowsProvider.actions
         {
             string processed;
             
-            var process = new Process
+            using var process = new Process
             {
                 StartInfo =
                 {

@@ -49,5 +49,14 @@ namespace PelnoNor.WPF.providers.TeamsProvider.ui.settings
             LoggedIn = _tokenProvider.Account != null;
             OnPropertyChanged("LoggedIn");
         }
+
+        /// <summary>
+        /// Called when the action is disposed, so the shared TokenProvider no longer holds this
+        /// panel.
+        /// </summary>
+        public void Dispose()
+        {
+            _tokenProvider.LoginStatusChanged -= TokenProviderOnLoginStatusChanged;
+        }
     }
 }

@@ -121,7 +121,7 @@ public partial class TeamsProviderSettings : UserControl, INotifyPropertyChanged
     private async void LoginClick(object sender, RoutedEventArgs e)
     {
         LoginLoading = true;
-        Error = "";
+        Error = null;
         var loggedIn = true;
 
         try
@@ -149,7 +149,7 @@ public partial class TeamsProviderSettings : UserControl, INotifyPropertyChanged
     private async void LogoutClick(object sender, RoutedEventArgs e)
     {
         LoginLoading = true;
-        Error = "";
+        Error = null;
 
         await _tokenProvider.DiscardTokens();
         Email = null;
