@@ -96,7 +96,7 @@ namespace NorviNix.Tests
         [Fact]
         public void EveryXamlLabelKeyResolves()
         {
-            var appFolder = Path.GetFullPath(Path.Combine(SourceFolder(), "../../002_PelnoNorWPF/src"));
+            var appFolder = Path.GetFullPath(Path.Combine(SourceFolder(), "../../src/PelnoNor.WPF"));
             var keys = Directory.GetFiles(appFolder, "*.xaml", SearchOption.AllDirectories)
                 .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar))
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\{lex:Loc ([^}]+)\}").Select(m => m.Groups[1].Value))
