@@ -34,10 +34,10 @@ namespace PelnoNor.WPF.providers.AlvonixProvider.actions {
         /// <summary>
         /// Constructor used when provider factory is created
         /// </summary>
-        /// <param name="deviceProvider"><see cref="AlvonixProvider"/> associated with the <see cref="IActionFactory"/></param>
-        public AlvonixColorActionFactory(AlvonixProvider deviceProvider) {
+        /// <param name="provider"><see cref="AlvonixProvider"/> associated with the <see cref="IActionFactory"/></param>
+        public AlvonixColorActionFactory(AlvonixProvider provider) {
             // The provider is stored and passed to every action so they all share its pipe client.
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         /// <summary>

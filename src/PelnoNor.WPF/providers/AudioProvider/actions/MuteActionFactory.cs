@@ -19,9 +19,9 @@ namespace PelnoNor.WPF.providers.AudioProvider.actions
         public override LocalizableString Description { get; } = new LocalizableString(
             new LocExtension("NorviNix:providers.AudioProvider.localization.AudioProviderLoc:MuteActionDescription"));
 
-        public MuteActionFactory(AudioProvider deviceProvider)
+        public MuteActionFactory(AudioProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         public override IAction CreateNew()

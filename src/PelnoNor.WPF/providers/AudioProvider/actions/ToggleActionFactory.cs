@@ -27,9 +27,9 @@ namespace PelnoNor.WPF.providers.AudioProvider.actions
                 new LocExtension(
                     "NorviNix:providers.AudioProvider.localization.AudioProviderLoc:ToggleActionDescription"));
 
-        public ToggleActionFactory(AudioProvider deviceProvider)
+        public ToggleActionFactory(AudioProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         public override IAction CreateNew()

@@ -24,9 +24,9 @@ namespace PelnoNor.WPF.providers.AudioProvider.actions
                 new LocExtension(
                     "NorviNix:providers.AudioProvider.localization.AudioProviderLoc:UnmuteActionDescription"));
 
-        public UnmuteActionFactory(AudioProvider deviceProvider)
+        public UnmuteActionFactory(AudioProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         public override IAction CreateNew()

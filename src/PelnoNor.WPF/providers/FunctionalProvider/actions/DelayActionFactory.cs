@@ -20,9 +20,9 @@ namespace PelnoNor.WPF.providers.FunctionalProvider.actions
         public override LocalizableString Description { get; } = new LocalizableString(
             new LocExtension("NorviNix:providers.FunctionalProvider.localization.FunctionalProviderLoc:DelayActionDescription"));
 
-        public DelayActionFactory(FunctionalProvider deviceProvider)
+        public DelayActionFactory(FunctionalProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         public override IAction CreateNew()

@@ -17,8 +17,8 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
 
     public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:providers.SpotifyProvider.localization.SpotifyProviderLoc:ForwardActionDescription"));
 
-    public ForwardActionFactory([NotNull] SpotifyProvider deviceProvider)
-      => _provider = deviceProvider;
+    public ForwardActionFactory([NotNull] SpotifyProvider provider)
+      => _provider = provider;
 
     public override IAction CreateNew()
       => new ForwardAction(this, _provider);

@@ -17,8 +17,8 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
 
     public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:providers.SpotifyProvider.localization.SpotifyProviderLoc:NextTrackActionDescription"));
 
-    public NextTrackActionFactory([NotNull] SpotifyProvider deviceProvider)
-      => _provider = deviceProvider;
+    public NextTrackActionFactory([NotNull] SpotifyProvider provider)
+      => _provider = provider;
 
     public override IAction CreateNew()
       => new NextTrackAction(this, _provider);

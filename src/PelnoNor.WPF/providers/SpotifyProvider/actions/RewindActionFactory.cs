@@ -16,8 +16,8 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
 
     public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:providers.SpotifyProvider.localization.SpotifyProviderLoc:RewindActionDescription"));
 
-    public RewindActionFactory([NotNull] SpotifyProvider deviceProvider)
-      => _provider = deviceProvider;
+    public RewindActionFactory([NotNull] SpotifyProvider provider)
+      => _provider = provider;
 
     public override IAction CreateNew()
       => new RewindAction(this, _provider);

@@ -34,10 +34,10 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
         /// <summary>
         /// Constructor used when provider factory is created
         /// </summary>
-        /// <param name="deviceProvider"><see cref="SpotifyProvider"/> associated with the <see cref="IActionFactory"/></param>
-        public TogglePauseActionFactory(SpotifyProvider deviceProvider) {
+        /// <param name="provider"><see cref="SpotifyProvider"/> associated with the <see cref="IActionFactory"/></param>
+        public TogglePauseActionFactory(SpotifyProvider provider) {
             // The provider is only stored here and handed to every action this factory creates.
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         /// <summary>

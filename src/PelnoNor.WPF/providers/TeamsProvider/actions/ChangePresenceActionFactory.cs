@@ -20,9 +20,9 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
         public override LocalizableString Name { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ChangePresenceAction.Name"));
         public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ChangePresenceAction.Description"));
 
-        public ChangePresenceActionFactory(TeamsProvider deviceProvider)
+        public ChangePresenceActionFactory(TeamsProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         public override IAction CreateNew()

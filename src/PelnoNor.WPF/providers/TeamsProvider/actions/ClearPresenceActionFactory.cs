@@ -17,9 +17,9 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
         public override LocalizableString Name { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ClearPresenceAction.Name"));
         public override LocalizableString Description { get; } = new LocalizableString(new LocExtension("NorviNix:" + nameof(providers) + "." + nameof(TeamsProvider) + ".localization." + nameof(localization.TeamsProviderLoc) + ":" + "ClearPresenceAction.Description"));
 
-        public ClearPresenceActionFactory(TeamsProvider deviceProvider)
+        public ClearPresenceActionFactory(TeamsProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         public override IAction CreateNew()

@@ -21,9 +21,9 @@ namespace PelnoNor.WPF.providers.WindowsProvider.actions
         public override LocalizableString Description { get; } = new LocalizableString(
             new LocExtension("NorviNix:providers.WindowsProvider.localization.WindowsProviderLoc:CommandPromptCommandActionDescription"));
 
-        public CommandPromptCommandActionFactory(WindowsProvider deviceProvider)
+        public CommandPromptCommandActionFactory(WindowsProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
 
         public override IAction CreateNew()

@@ -22,10 +22,10 @@ namespace PelnoNor.WPF.providers.WindowsProvider.actions
             if(settings == null)
                 return null;
 
-            KeyPressAction windowsActionKeyPress = new KeyPressAction(this, _provider);
+            KeyPressAction action = new KeyPressAction(this, _provider);
             // Returns null when the stored settings fail to deserialize, so the broken entry is
             // skipped.
-            return windowsActionKeyPress.LoadSettings(settings) ? windowsActionKeyPress : null;
+            return action.LoadSettings(settings) ? action : null;
         }
 
         public override IAction CreateNew()
@@ -45,9 +45,9 @@ namespace PelnoNor.WPF.providers.WindowsProvider.actions
 
         #endregion
 
-        public KeyPressActionFactory(WindowsProvider deviceProvider)
+        public KeyPressActionFactory(WindowsProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
     }
 }

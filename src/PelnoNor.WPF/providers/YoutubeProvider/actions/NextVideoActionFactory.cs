@@ -19,8 +19,8 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
         /// </summary>
         public override IAction CreateFromSettings(string settings)
         {
-            NextVideoAction youtubeActionNextVideo = new NextVideoAction(this, _provider);
-            return youtubeActionNextVideo.LoadSettings(settings) ? youtubeActionNextVideo : null;
+            NextVideoAction action = new NextVideoAction(this, _provider);
+            return action.LoadSettings(settings) ? action : null;
         }
 
         public override IAction CreateNew()
@@ -40,9 +40,9 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
 
         #endregion
 
-        public NextVideoActionFactory(YoutubeProvider deviceProvider)
+        public NextVideoActionFactory(YoutubeProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
     }
 }

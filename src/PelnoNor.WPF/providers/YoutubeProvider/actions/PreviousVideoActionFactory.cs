@@ -20,8 +20,8 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
         /// </summary>
         public override IAction CreateFromSettings(string settings)
         {
-            PreviousVideoAction youtubeActionNextVideo = new PreviousVideoAction(this, _provider);
-            return youtubeActionNextVideo.LoadSettings(settings) ? youtubeActionNextVideo : null;
+            PreviousVideoAction action = new PreviousVideoAction(this, _provider);
+            return action.LoadSettings(settings) ? action : null;
         }
 
         public override IAction CreateNew()
@@ -41,9 +41,9 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
 
         #endregion
 
-        public PreviousVideoActionFactory(YoutubeProvider deviceProvider)
+        public PreviousVideoActionFactory(YoutubeProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
     }
 }

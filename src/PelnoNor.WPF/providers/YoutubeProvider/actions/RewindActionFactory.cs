@@ -17,8 +17,8 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
         /// </summary>
         public override IAction CreateFromSettings(string settings)
         {
-            RewindAction youtubeActionRewind = new RewindAction(this, _provider);
-            return youtubeActionRewind.LoadSettings(settings) ? youtubeActionRewind : null;
+            RewindAction action = new RewindAction(this, _provider);
+            return action.LoadSettings(settings) ? action : null;
         }
 
         public override IAction CreateNew()
@@ -36,9 +36,9 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
         /// </summary>
         public override string UniqueString => "CLLV9RRRN00017S05B4PV40V3";
 
-        public RewindActionFactory(YoutubeProvider deviceProvider)
+        public RewindActionFactory(YoutubeProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
     }
 }

@@ -17,8 +17,8 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
         /// </summary>
         public override IAction CreateFromSettings(string settings)
         {
-            SkipAdAction youtubeActionSkipAd = new SkipAdAction(this, _provider);
-            return youtubeActionSkipAd.LoadSettings(settings) ? youtubeActionSkipAd : null;
+            SkipAdAction action = new SkipAdAction(this, _provider);
+            return action.LoadSettings(settings) ? action : null;
         }
 
         public override IAction CreateNew()
@@ -40,9 +40,9 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
 
         #endregion
 
-        public SkipAdActionFactory(YoutubeProvider deviceProvider)
+        public SkipAdActionFactory(YoutubeProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
     }
 }

@@ -20,8 +20,8 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
         /// </summary>
         public override IAction CreateFromSettings(string settings)
         {
-            TogglePauseAction youtubeActionSkipAd = new TogglePauseAction(this, _provider);
-            return youtubeActionSkipAd.LoadSettings(settings) ? youtubeActionSkipAd : null;
+            TogglePauseAction action = new TogglePauseAction(this, _provider);
+            return action.LoadSettings(settings) ? action : null;
         }
 
         public override IAction CreateNew()
@@ -41,9 +41,9 @@ namespace PelnoNor.WPF.providers.YoutubeProvider.actions
 
         #endregion
 
-        public TogglePauseActionFactory(YoutubeProvider deviceProvider)
+        public TogglePauseActionFactory(YoutubeProvider provider)
         {
-            _provider = deviceProvider;
+            _provider = provider;
         }
     }
 }
