@@ -9,7 +9,6 @@ using PelnoNor.Providers;
 using PelnoNor.Providers.Actions;
 using PelnoNor.Providers.UI;
 using Action = PelnoNor.Providers.Actions.Action;
-using VirtualKey = System.Windows.Input.Key;
 
 namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
   /// <summary>
@@ -60,8 +59,8 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
     }
 
     public override Boolean Execute(IDevice device) {
-      var key = VirtualKey.Right;
-      var modifier = VirtualKey.LeftShift;
+      var key = Key.Right;
+      var modifier = Key.LeftShift;
       // Both keys go through KeyInterop so KeyHandler receives Win32 virtual-key codes, not WPF
       // Key values.
       KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(key), KeyInterop.VirtualKeyFromKey(modifier));

@@ -11,7 +11,6 @@ using PelnoNor.Providers;
 using PelnoNor.Providers.Actions;
 using PelnoNor.Providers.UI;
 using Action = PelnoNor.Providers.Actions.Action;
-using VirtualKey = System.Windows.Input.Key;
 
 namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
   /// <summary>
@@ -65,15 +64,15 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
     public override Boolean Execute([NotNull] IDevice device) {
       // The web shortcut is the default when the saved flag is false.
       if (!_settings.SavedDesktopApp) {
-        var webKey = VirtualKey.Right;
-        var webModifier = VirtualKey.LeftAlt;
+        var webKey = Key.Right;
+        var webModifier = Key.LeftAlt;
         KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(webKey), KeyInterop.VirtualKeyFromKey(webModifier));
         return true;
       }
 
 
-      var desktopKey = VirtualKey.Right;
-      var desktopModifier = VirtualKey.LeftCtrl;
+      var desktopKey = Key.Right;
+      var desktopModifier = Key.LeftCtrl;
       KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(desktopKey), KeyInterop.VirtualKeyFromKey(desktopModifier));
 
       return true;
@@ -85,14 +84,14 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
     public override Boolean ExecuteUnsaved([NotNull] IDevice device) {
       if (!_settings.DesktopApp)
       {
-        var webKey = VirtualKey.Right;
-        var webModifier = VirtualKey.LeftAlt;
+        var webKey = Key.Right;
+        var webModifier = Key.LeftAlt;
         KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(webKey), KeyInterop.VirtualKeyFromKey(webModifier));
         return true;
       }
 
-      var desktopKey = VirtualKey.Right;
-      var desktopModifier = VirtualKey.LeftCtrl;
+      var desktopKey = Key.Right;
+      var desktopModifier = Key.LeftCtrl;
       KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(desktopKey), KeyInterop.VirtualKeyFromKey(desktopModifier));
       return true;
     }

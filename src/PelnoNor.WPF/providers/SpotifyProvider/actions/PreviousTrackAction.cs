@@ -11,7 +11,6 @@ using PelnoNor.Providers;
 using PelnoNor.Providers.Actions;
 using PelnoNor.Providers.UI;
 using Action = PelnoNor.Providers.Actions.Action;
-using VirtualKey = System.Windows.Input.Key;
 
 namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
   /// <summary>
@@ -65,15 +64,15 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
       // False selects the web player shortcut.
       if (!_settings.SavedDesktopApp)
       {
-        var webKey = VirtualKey.Left;
-        var webModifier = VirtualKey.LeftAlt;
+        var webKey = Key.Left;
+        var webModifier = Key.LeftAlt;
         KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(webKey), KeyInterop.VirtualKeyFromKey(webModifier));
         return true;
       }
 
 
-      var desktopKey = VirtualKey.Left;
-      var desktopModifier = VirtualKey.LeftCtrl;
+      var desktopKey = Key.Left;
+      var desktopModifier = Key.LeftCtrl;
       KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(desktopKey), KeyInterop.VirtualKeyFromKey(desktopModifier));
 
       return true;
@@ -85,14 +84,14 @@ namespace PelnoNor.WPF.providers.SpotifyProvider.actions {
     public override Boolean ExecuteUnsaved([NotNull] IDevice device) {
       if (!_settings.DesktopApp)
       {
-        var webKey = VirtualKey.Left;
-        var webModifier = VirtualKey.LeftAlt;
+        var webKey = Key.Left;
+        var webModifier = Key.LeftAlt;
         KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(webKey), KeyInterop.VirtualKeyFromKey(webModifier));
         return true;
       }
 
-      var desktopKey = VirtualKey.Left;
-      var desktopModifier = VirtualKey.LeftCtrl;
+      var desktopKey = Key.Left;
+      var desktopModifier = Key.LeftCtrl;
       KeyHandler.SendKey(KeyInterop.VirtualKeyFromKey(desktopKey), KeyInterop.VirtualKeyFromKey(desktopModifier));
       return true;
     }
