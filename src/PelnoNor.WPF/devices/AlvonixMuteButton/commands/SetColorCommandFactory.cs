@@ -28,10 +28,10 @@ namespace PelnoNor.WPF.devices.AlvonixMuteButton.commands
             {
                 (byte) 0x00,
                 (byte) 0x01,
-                (byte) arguments.Target,
-                (byte) arguments.Color.R,
-                (byte) arguments.Color.G,
-                (byte) arguments.Color.B,
+                arguments.Target,
+                arguments.Color.R,
+                arguments.Color.G,
+                arguments.Color.B,
                 (byte) 0x00,
                 (byte) 0x00,
                 (byte) 0x00

@@ -40,19 +40,19 @@ namespace PelnoNor.WPF.devices.NorviNix.commands
             byte buttonByte = bytes[2];
             
             // Bit 3 (value 8) is peeled off first, then bit 2, bit 1 and bit 0. For example, 0x05
-            // gives b1 false, b2 true, b3 false, b4 true.
-            bool b1 = (buttonByte / 8) != 0;
+            // gives bit3 false, bit2 true, bit1 false, bit0 true.
+            bool bit3 = (buttonByte / 8) != 0;
             buttonByte = (byte)(buttonByte % 8);
 
-            bool b2 = (buttonByte / 4) != 0;
+            bool bit2 = (buttonByte / 4) != 0;
             buttonByte = (byte)(buttonByte % 4);
 
-            bool b3 = (buttonByte / 2) != 0;
-            bool b4 = (buttonByte % 2) != 0;
+            bool bit1 = (buttonByte / 2) != 0;
+            bool bit0 = (buttonByte % 2) != 0;
             
             // The order is reversed, so ButtonStates[0] is bit 0 and ButtonStates[3] is bit 3. For
             // 0x05 that gives true, false, true, false.
-            Action.Invoke(new ReceiveTouchCommandArgs(b4, b3, b2, b1));
+            Action.Invoke(new ReceiveTouchCommandArgs(bit0, bit1, bit2, bit3));
         }
     }
 }

@@ -36,7 +36,7 @@ namespace PelnoNor.WPF.devices.NorviNix.commands
 
         public override Task ProcessCommand(object args)
         {
-            if (!(args is SetSectorSettingsCommandArgs a))
+            if (!(args is SetSectorSettingsCommandArgs arguments))
                 throw new CommandArgumentException();
 
             // Command 0x50 carries the four sector bytes in positions 2 to 5, in the same layout
@@ -44,7 +44,7 @@ namespace PelnoNor.WPF.devices.NorviNix.commands
             // indexing throws.
             byte[] bytes = new byte[]
             {
-                0x00, 0x50, a.SectorSettings[0], a.SectorSettings[1], a.SectorSettings[2], a.SectorSettings[3], 0x00, 0x00, 0x00
+                0x00, 0x50, arguments.SectorSettings[0], arguments.SectorSettings[1], arguments.SectorSettings[2], arguments.SectorSettings[3], 0x00, 0x00, 0x00
             };
             
             return Device.WriteAsync(bytes);

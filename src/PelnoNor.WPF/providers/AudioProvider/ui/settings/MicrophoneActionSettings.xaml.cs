@@ -52,11 +52,11 @@ public partial class MicrophoneActionSettings : UserControl, INotifyPropertyChan
             SelectedDeviceId = SavedAffectAll ? "" : SavedSelectedDeviceId
         };
         var serializer = new XmlSerializer(data.GetType());
-        using var sww = new Utf8StringWriter();
+        using var stringWriter = new Utf8StringWriter();
         // Over a TextWriter the declared encoding comes from the writer, not from these settings.
-        using var writer = XmlWriter.Create(sww, new XmlWriterSettings { Indent = false, Encoding = Encoding.UTF8 });
+        using var writer = XmlWriter.Create(stringWriter, new XmlWriterSettings { Indent = false, Encoding = Encoding.UTF8 });
         serializer.Serialize(writer, data);
-        return sww.ToString();
+        return stringWriter.ToString();
     }
 
     public bool DeserializeSettings(string settings)

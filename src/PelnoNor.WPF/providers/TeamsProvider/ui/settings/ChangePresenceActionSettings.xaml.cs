@@ -76,12 +76,12 @@ namespace PelnoNor.WPF.providers.TeamsProvider.ui.settings
             };
                         
             var ser = new XmlSerializer(settings.GetType());
-            using (var sww = new Utf8StringWriter())
+            using (var stringWriter = new Utf8StringWriter())
             {
-                using (var writer = XmlWriter.Create(sww, new XmlWriterSettings {Indent = false, Encoding = Encoding.UTF8}))
+                using (var writer = XmlWriter.Create(stringWriter, new XmlWriterSettings {Indent = false, Encoding = Encoding.UTF8}))
                 {
                     ser.Serialize(writer, settings);
-                    return sww.ToString();
+                    return stringWriter.ToString();
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.ui.settings
             using (var reader = new StringReader(settings))
             using (var xmlReader = XmlReader.Create(reader))
             {
-                SerializableChangePresenceActionSettings ser_settings;
+                SerializableChangePresenceActionSettings data;
                 try
                 {
                     while (xmlReader.Read()) ;
@@ -102,7 +102,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.ui.settings
                     {
                         // A wrong root element returns false and leaves both presences unchanged.
                         if (!ser.CanDeserialize(xmlReader2)) return false;
-                        ser_settings = (SerializableChangePresenceActionSettings)ser.Deserialize(xmlReader2);
+                        data = (SerializableChangePresenceActionSettings)ser.Deserialize(xmlReader2);
                     }                    
                 }
                 catch (Exception)
@@ -111,7 +111,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.ui.settings
                 }
 
                 // An availability that matches no option maps to index 0 rather than failing.
-                SavedPresence = AvailablePresenceOptions[GetIndexFromAvailability(ser_settings.Availability)];
+                SavedPresence = AvailablePresenceOptions[GetIndexFromAvailability(data.Availability)];
                 OnPropertyChanged("SavedPresence");
 
                 // Restore brings Presence and SelectedPresenceIndex in line with the loaded value.
