@@ -95,9 +95,7 @@ namespace PelnoNor.WPF
         {
             // PageManager needs this window before its Instance is read.
             PageManager.Initialize(this);
-            PageManager pageManager = PageManager.Instance;
-
-            CurrentView = pageManager.DefaultPageInstance;
+            CurrentView = PageManager.Instance.DefaultPageInstance;
 
             RecipeManager recipeManager = RecipeManager.Instance;
 

@@ -36,39 +36,39 @@ namespace PelnoNor.WPF
         {
             // The config may hold tables that cannot be used. Only tables that load end up in
             // TriggerActionLists, and SaveTriggers below rewrites the config from that list alone.
-            foreach (var providerTable in _configManager.ConfigModel.Triggers)
+            foreach (var triggerTable in _configManager.ConfigModel.Triggers)
             {
                 // A path missing any of its three parts cannot be matched later, so the whole
                 // table is dropped.
-                if (providerTable.Path?.ProviderUniqueString == null) continue;
-                if (providerTable.Path?.DeviceUniqueString == null) continue;
-                if (providerTable.Path?.TriggerUniqueString == null) continue;
+                if (triggerTable.Path?.ProviderUniqueString == null) continue;
+                if (triggerTable.Path?.DeviceUniqueString == null) continue;
+                if (triggerTable.Path?.TriggerUniqueString == null) continue;
                 var triggerActions = TriggerActionLists.FirstOrDefault(pair =>
-                    pair.Key.DeviceUniqueString == providerTable.Path.DeviceUniqueString &&
-                    pair.Key.ProviderUniqueString == providerTable.Path.ProviderUniqueString &&
-                    pair.Key.TriggerUniqueString == providerTable.Path.TriggerUniqueString);
+                    pair.Key.DeviceUniqueString == triggerTable.Path.DeviceUniqueString &&
+                    pair.Key.ProviderUniqueString == triggerTable.Path.ProviderUniqueString &&
+                    pair.Key.TriggerUniqueString == triggerTable.Path.TriggerUniqueString);
 
                 // FirstOrDefault yields a default pair (null key and value) when nothing matches,
                 // so a non-default pair means this trigger was already loaded. If a trigger
                 // appears twice, the first table wins and the later one is skipped.
                 if (!triggerActions.Equals(default(KeyValuePair<TriggerPath, ObservableCollection<IAction>>))) continue;
                 var actionList = new ObservableCollection<IAction>();
-                foreach (var action in providerTable.Actions)
+                foreach (var actionTable in triggerTable.Actions)
                 {
-                    if (action.ProviderUniqueString == null) continue;
-                    if (action.TypeUniqueString == null) continue;
+                    if (actionTable.ProviderUniqueString == null) continue;
+                    if (actionTable.TypeUniqueString == null) continue;
                     // The lookup can give null when the provider or type is not registered. The
                     // action is then skipped and disappears on the save below.
-                    var actionFactory = _providerManager.GetActionFactoryByUniqueString(action.ProviderUniqueString, action.TypeUniqueString);
+                    var actionFactory = _providerManager.GetActionFactoryByUniqueString(actionTable.ProviderUniqueString, actionTable.TypeUniqueString);
 
-                    var createdAction = actionFactory?.CreateFromSettings(action.Settings);
+                    var createdAction = actionFactory?.CreateFromSettings(actionTable.Settings);
                     if (createdAction is null) continue;
                     actionList.Add(createdAction);
                     ActionTriggerPaths.Add(new KeyValuePair<IAction, TriggerPath>(createdAction,
                         new TriggerPath(
-                            providerTable.Path.DeviceUniqueString,
-                            providerTable.Path.ProviderUniqueString,
-                            providerTable.Path.TriggerUniqueString)));
+                            triggerTable.Path.DeviceUniqueString,
+                            triggerTable.Path.ProviderUniqueString,
+                            triggerTable.Path.TriggerUniqueString)));
                 }
 
                 // A trigger whose actions all failed to load gets no entry, so no empty list is
@@ -77,9 +77,9 @@ namespace PelnoNor.WPF
                 {
                     TriggerActionLists.Add(new KeyValuePair<TriggerPath, ObservableCollection<IAction>>(
                         new TriggerPath(
-                            providerTable.Path.DeviceUniqueString,
-                            providerTable.Path.ProviderUniqueString,
-                            providerTable.Path.TriggerUniqueString), actionList));
+                            triggerTable.Path.DeviceUniqueString,
+                            triggerTable.Path.ProviderUniqueString,
+                            triggerTable.Path.TriggerUniqueString), actionList));
                 }
             }
 
@@ -94,8 +94,7 @@ namespace PelnoNor.WPF
             foreach (var pair in TriggerActionLists)
             {
                 var key = pair.Key;
-                var value = pair.Value;
-                var actionTables = value
+                var actionTables = pair.Value
                     .Select(a => new ActionTable()
                     {
                         ProviderUniqueString = a.Provider.UniqueString, TypeUniqueString = a.Factory.UniqueString,

@@ -96,11 +96,11 @@ namespace PelnoNor.WPF.controls {
       if (newDeviceWithActionCount == null) {
         // The selected device is gone from both lists, so clear the selection and fall back to the
         // default page.
-        _ = DeviceList.SelectedIndex = -1;
+        DeviceList.SelectedIndex = -1;
         _pageManager.SetPage(_pageManager.DefaultPageInstance);
         return;
       } else {
-        _ = DeviceList.SelectedIndex = SidebarDeviceList.IndexOf(newDeviceWithActionCount);
+        DeviceList.SelectedIndex = SidebarDeviceList.IndexOf(newDeviceWithActionCount);
         // The device page is reopened with the new Device instance only when its Disabled flag
         // differs.
         if (oldDevice.Disabled != newDeviceWithActionCount.Device.Disabled) {
@@ -150,7 +150,7 @@ namespace PelnoNor.WPF.controls {
 
       // A device selection and a tab selection are never kept at the same time.
       TabList.SelectedIndex = -1;
-      _ = DeviceList.SelectedIndex = SidebarDeviceList.IndexOf(deviceWithActionCount);
+      DeviceList.SelectedIndex = SidebarDeviceList.IndexOf(deviceWithActionCount);
       _pageManager.SetPage(new PelnoNor.WPF.pages.DevicePage(deviceWithActionCount.Device));
     }
 
@@ -164,7 +164,7 @@ namespace PelnoNor.WPF.controls {
       }
 
       DeviceList.SelectedIndex = -1;
-      _ = TabList.SelectedIndex = Tabs.IndexOf(newTab);
+      TabList.SelectedIndex = Tabs.IndexOf(newTab);
       // A tab without a page is only highlighted.
       if (newTab.Page == null) {
         return;

@@ -85,8 +85,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
             // Runs the request on the thread pool and blocks until it finishes, so Execute returns
             // only after the call completes. A failure in SetPresence surfaces here as an
             // AggregateException.
-            var task2 = Task.Run(() => _graphClient.SetPresence(_settings.Presence, token));
-            task2.Wait();
+            Task.Run(() => _graphClient.SetPresence(_settings.Presence, token)).Wait();
 
             // False is returned even after a successful request.
             return false;

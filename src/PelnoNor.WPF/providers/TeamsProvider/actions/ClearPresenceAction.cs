@@ -75,8 +75,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.actions
 
             // Blocks until the clear request completes; exceptions arrive wrapped in an
             // AggregateException.
-            var task2 = Task.Run(() => _graphClient.ClearPresence(token));
-            task2.Wait();
+            Task.Run(() => _graphClient.ClearPresence(token)).Wait();
 
             // False is returned even when the request succeeds.
             return false;
