@@ -10,8 +10,7 @@ namespace PelnoNor.WPF.devices.NorviNix
         public override string UniqueString { get; } = "CLLWFUZ8A0000A805KQ2N7X4M";
 
         /// <summary>
-        /// The vendor ID is the one the mute button uses; the product ID is chosen here, as no
-        /// file names it.
+        /// The vendor ID is the one the mute button uses; the product ID is assumed (see the README).
         /// </summary>
         public override int VendorId { get; } = 0x4D8;
         public override int ProductId { get; } = 0xF373;
