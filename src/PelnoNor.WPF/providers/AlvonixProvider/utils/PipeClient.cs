@@ -63,7 +63,7 @@ namespace PelnoNor.WPF.providers.AlvonixProvider.utils
             // disconnects.
             do
             {
-                var data = await _streamReader.ReadLineAsync();
+                await _streamReader.ReadLineAsync();
             } while (_clientStream.IsConnected);
         }
 

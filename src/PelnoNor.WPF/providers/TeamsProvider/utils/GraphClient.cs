@@ -58,7 +58,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.utils
                 // activity, is swallowed, so callers never see an error from this method.
                 try
                 {
-                    var putContent = new StringContent(
+                    var postContent = new StringContent(
                         JsonConvert.SerializeObject(new SetPresenceDto
                         {
                             Availability = presence.Availability,
@@ -74,12 +74,12 @@ namespace PelnoNor.WPF.providers.TeamsProvider.utils
                         Method = HttpMethod.Post,
                         RequestUri = new Uri($"{GraphApiBaseUrl}me/presence/setUserPreferredPresence"),
                         Headers = { {HttpRequestHeader.Authorization.ToString(), "Bearer " + token}},
-                        Content = putContent
+                        Content = postContent
                     };
                     
                     // The response status is not inspected, so a rejected request looks the same
                     // to the caller as a successful one.
-                    var response = await httpClient.SendAsync(request);
+                    await httpClient.SendAsync(request);
 
                 }
                 catch (Exception)
@@ -97,7 +97,7 @@ namespace PelnoNor.WPF.providers.TeamsProvider.utils
                 {
                     // The clear endpoint takes no body fields; an empty JSON content is sent with
                     // the POST.
-                    var putContent = new StringContent(
+                    var postContent = new StringContent(
                         "",
                         Encoding.UTF8,
                         "application/json"
@@ -108,10 +108,10 @@ namespace PelnoNor.WPF.providers.TeamsProvider.utils
                         Method = HttpMethod.Post,
                         RequestUri = new Uri($"{GraphApiBaseUrl}me/presence/clearUserPreferredPresence"),
                         Headers = { {HttpRequestHeader.Authorization.ToString(), "Bearer " + token}},
-                        Content = putContent
+                        Content = postContent
                     };
                     
-                    var response = await httpClient.SendAsync(request);
+                    await httpClient.SendAsync(request);
                 }
                 catch (Exception)
                 {
